@@ -30,12 +30,14 @@ namespace GTEMCorrelation
         {
             if (e.Key == Key.V && (Keyboard.Modifiers & ModifierKeys.Control) == ModifierKeys.Control)
             {
-                // CurrentCell.Column is null when no cell is current, so Ctrl+V with nothing
-                // selected throws here.
+                // CurrentCell.Column is null when no cell is current; there is then nowhere to
+                // paste, so Ctrl+V with nothing selected does nothing.
+                if (measuredDataGrid.CurrentCell.Column == null) { return; }
                 int startCol = measuredDataGrid.CurrentCell.Column.DisplayIndex;
                 // IndexOf returns -1 when the current item is the grid's blank new-item row; the
-                // paste then starts at row -1.
+                // paste then starts after the last row.
                 int ndx = measuredDataGrid.Items.IndexOf(measuredDataGrid.CurrentCell.Item);
+                if (ndx < 0) { ndx = measuredDataList.Count; }
                 PasteClipboard(ndx, startCol);
             }
         }
