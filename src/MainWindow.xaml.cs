@@ -192,17 +192,14 @@ namespace GTEMCorrelation
         /// </summary>
         private void CalculateBtnClicked(object sender, RoutedEventArgs e)
         {
-            double r0;
-            double temp;
-
-            double.TryParse(oatsSepDist.Text, out temp); r0 = temp;
-            double heOATS; double.TryParse(oatsEutHt.Text, out temp); heOATS = temp;
-            double hrOATS; double.TryParse(oatsRxHt.Text, out temp); hrOATS = temp;
-            double heGTEM; double.TryParse(gtemEutHt.Text, out temp); heGTEM = temp;
-            double hseptum; double.TryParse(gtemSeptumHt.Text, out temp); hseptum = temp;
-            double dOffset; double.TryParse(gtemOffset.Text, out temp); dOffset = temp;
-            double zc; double.TryParse(this.zc.Text, out temp); zc = temp;
-            double sigma; double.TryParse(this.cf.Text, out temp); sigma = temp;
+            double.TryParse(oatsSepDist.Text, out double r0);
+            double.TryParse(oatsEutHt.Text, out double heOATS);
+            double.TryParse(oatsRxHt.Text, out double hrOATS);
+            double.TryParse(gtemEutHt.Text, out double heGTEM);
+            double.TryParse(gtemSeptumHt.Text, out double hseptum);
+            double.TryParse(gtemOffset.Text, out double dOffset);
+            double.TryParse(this.zc.Text, out double zc);
+            double.TryParse(this.cf.Text, out double sigma);
 
             // Calculate the sum of the series
             double sumSeries = 0.0;
